@@ -98,8 +98,8 @@ public static class Program
                 continue;
             }
 
-            GameObject.scene.ToList().ForEach(go => go.SendMessage("Update"));
-            GameObject.scene.ToList().ForEach(go => go.SendMessage("FixedUpdate"));
+            GameObject.scene.ForEach(go => go.SendMessage("Update"));
+            GameObject.scene.ForEach(go => go.SendMessage("FixedUpdate"));
             contacts.ForEach(c => c.player.SendMessage("OnTriggerStay2D", c.col));
             Input.buttonsDown.Clear();
 
