@@ -33,6 +33,10 @@ public class PlayerControl : MonoBehaviour
     public bool midAir;
     public bool prevGr ;
 
+    // A fire press from Update, and the same press while one physics step's triggers see it.
+    private bool fire = false;
+    private bool firePressed = false;
+
     public float moveForce = 365f;
     public float maxSpeed = 5f;
     public float jumpForce = 1000f;
@@ -67,6 +71,11 @@ public class PlayerControl : MonoBehaviour
             }
 
 
+        }
+
+        if (Input.GetButtonDown("Fire1" + playerNumber.ToString()))
+        {
+            fire = true;
         }
 
        
@@ -120,8 +129,9 @@ public class PlayerControl : MonoBehaviour
             {
                 // Only a button with alpha above 0.5 (the lit one) scores; the others sit at
                 // exactly 0.5 and fail the test.
-                if (sprr.color.a > .5f &&Input.GetButtonDown("Fire1" +playerNumber.ToString()) )
+                if (sprr.color.a > .5f && firePressed)
                 {
+                    firePressed = false;
                     GameObject[] buttons = GameObject.FindGameObjectsWithTag("GravityButton");
                     GameObject randomButton = buttons[Random.Range(0, buttons.Length)];
 
@@ -170,6 +180,9 @@ public class PlayerControl : MonoBehaviour
 
     private void FixedUpdate()
     {
+        firePressed = fire;
+        fire = false;
+
         // Input is ignored outside InGame, but a jump flagged by Update stays set and fires on the
         // first step after play resumes.
         if (GameStateManager.instance.GetGameState() != GameState.InGame)
@@ -177,7 +190,7 @@ public class PlayerControl : MonoBehaviour
             return;
         }
 
-        grounded = prevGr;
+        prevGr = grounded;
         grounded = Physics2D.Linecast(transform.position, groundCheck.position, 1 << LayerMask.NameToLayer("Ground"));
 
         if (grounded && !prevGr)

@@ -35,13 +35,15 @@ public class PlayerControlTests
     [Fact]
     public void JumpsFromGroundOrWallOnly()
     {
-        string[] lines = Play("", "press Jump1", "place 1 0 5", "press Jump1", "touch 1 Wall", "press Jump1", "leave 1 Wall", "press Jump1");
+        string[] lines = Play("", "press Jump1", "", "place 1 0 5", "press Jump1", "touch 1 Wall", "press Jump1", "leave 1 Wall", "press Jump1", "place 1 0 .5");
         Assert.Equal(2, lines.Count(l => l.StartsWith("play jump")));
         string[] frames = lines.Where(l => l.Contains(" | ")).ToArray();
         Assert.Contains("velocity (0, 20) grounded facing right jump_in", Player(frames[1], 1));
-        Assert.Contains("velocity (0, 20) airborne", Player(frames[3], 1));
-        Assert.Contains("velocity (0, 40) airborne", Player(frames[5], 1));
-        Assert.Contains("velocity (0, 40) airborne", Player(frames[7], 1));
+        Assert.Contains("grounded facing right jump_in", Player(frames[2], 1));
+        Assert.Contains("velocity (0, 20) airborne", Player(frames[4], 1));
+        Assert.Contains("velocity (0, 40) airborne", Player(frames[6], 1));
+        Assert.Contains("velocity (0, 40) airborne", Player(frames[8], 1));
+        Assert.Contains("grounded facing right idle", Player(frames[9], 1));
     }
 
     [Fact]
@@ -64,6 +66,9 @@ public class PlayerControlTests
         Assert.DoesNotContain("lit Button1", frames[3]);
         Assert.EndsWith("score 10", Player(frames[3], 1));
         Assert.EndsWith("score 0", Player(frames[3], 2));
+        // A press scores once, even on a button lit by the same press.
+        frames = Frames("touch 2 Button1", "touch 2 Button2", "touch 2 Button3", "press Fire12");
+        Assert.EndsWith("score 10", frames[3]);
     }
 
     [Fact]
