@@ -6,9 +6,9 @@ public class PlayerControl : MonoBehaviour
 {
     [HideInInspector]
     public bool jump = false; 
-    public UnityEngine.AudioClip[] jumpClips;
+    public AudioClip[] jumpClips;
         public int playerNumber = 1;
-    public UnityEngine.AudioClip[] taunts;
+    public AudioClip[] taunts;
     private int tauntIndex;
 
     private Transform groundCheck;
